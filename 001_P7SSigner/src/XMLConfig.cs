@@ -1,3 +1,4 @@
+using System.IO;
 using System.Xml;
 
 namespace P7SSigner
@@ -21,7 +22,10 @@ namespace P7SSigner
         /// </summary>
         public void ReadConfiguration()
         {
-            _document.Load(_path);
+            using (FileStream stream = File.OpenRead(_path))
+            {
+                _document.Load(stream);
+            }
         }
 
         /// <summary>
@@ -42,6 +46,7 @@ namespace P7SSigner
                 _document.DocumentElement.AppendChild(node);
             }
             node.InnerText = value ?? string.Empty;
+            node.IsEmpty = string.IsNullOrEmpty(value);
         }
 
         public void SetConfigValue(string name, string value, string comment)
@@ -59,7 +64,10 @@ namespace P7SSigner
         public void SaveConfigFile(string title)
         {
             _document.InsertBefore(_document.CreateComment(" " + title + " "), _document.DocumentElement);
-            _document.Save(_path);
+            using (FileStream stream = File.Create(_path))
+            {
+                _document.Save(stream);
+            }
         }
     }
 }
