@@ -133,12 +133,13 @@ namespace Security.Tests
 
         /// <summary>
         /// Sets the trial's expiration date of a product (null removes it) and returns the value it had.
+        /// The key is opened by the path that Registration reads, which Mono caches apart.
         /// </summary>
         public static object SetExpiration(string product, DateTime? expiration)
         {
             Registration registration = new Registration(product, "7.1");
             registration.GetExpirationDate();
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\" + product + @"\7.1", true))
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\" + product + @"\7.1\", true))
             {
                 object old = key.GetValue("configApp");
                 if (expiration == null)
@@ -157,7 +158,7 @@ namespace Security.Tests
 
         public static void RestoreExpiration(string product, object value)
         {
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\" + product + @"\7.1", true))
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\" + product + @"\7.1\", true))
             {
                 key.SetValue("configApp", value);
                 key.Flush();
