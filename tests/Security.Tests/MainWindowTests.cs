@@ -6,6 +6,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using System.Xml;
 using P7SSigner;
+using PKCS7;
+using TsaServer;
 using Xunit;
 
 namespace Security.Tests
@@ -162,6 +164,42 @@ namespace Security.Tests
             {
                 Support.RestoreExpiration("P7S Signer", trial);
             }
+        }
+
+        [Fact]
+        public void WindowSignsWithATimeStampFromTheSettingsItSaved()
+        {
+            string url = TimeStampTests.FreeUrl();
+            TimeStampServer server = new TimeStampServer(url, null, null);
+            string document = Support.NewFile(".txt", "time stamped in the window");
+            string signed = Support.NewFile(".p7s");
+            try
+            {
+                using (FrmMain form = new FrmMain())
+                {
+                    form.Show();
+                    Get<RadioButton>(form, "radioButtonPFX").Checked = true;
+                    Get<TextBox>(form, "textBoxPFXPath").Text = Support.Signer + ".pfx";
+                    Get<TextBox>(form, "textBoxPFXPassword").Text = Support.Password;
+                    Get<CheckBox>(form, "checkBoxTimestampDocument").Checked = true;
+                    Get<TextBox>(form, "textBoxTsaUrl").Text = url;
+                    Get<CheckBox>(form, "checkBoxTsaNonce").Checked = true;
+                    Get<Button>(form, "buttonSaveSettings").PerformClick();
+                }
+                using (FrmMain form = new FrmMain())
+                {
+                    form.Show();
+                    Sign(form, false, document, signed);
+                    Assert.Equal("The file was digitally signed succesfully.", Get<ToolStripStatusLabel>(form, "toolStripStatusLabel").Text);
+                }
+            }
+            finally
+            {
+                server.Stop();
+            }
+            FileSignersP7S.TSAInfo timeStamp = new PKCS7Verify(signed, null).Signatures[0].Timestamping;
+            Assert.True(timeStamp.IsTimeStamped);
+            Assert.NotEmpty(timeStamp.Nonce);
         }
     }
 }

@@ -189,7 +189,9 @@ namespace Security.Tests
                 {
                     FieldInfo message = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     shown.Add(form.Text + ": " + message?.GetValue(form) + Texts(form));
-                    (answer ?? (f => f.Close()))(form);
+                    // Answered from the message loop, so that the timer goes on ticking in any
+                    // window that the answer opens.
+                    form.BeginInvoke((MethodInvoker)(() => (answer ?? (f => f.Close()))(form)));
                 }
             };
             timer.Start();
@@ -211,12 +213,15 @@ namespace Security.Tests
         }
 
         /// <summary>
-        /// Answers a file dialog with a file name.
+        /// Answers a file dialog with a file name; returns the name that the dialog offered.
         /// </summary>
-        public static void ChooseFile(Form dialog, string path)
+        public static string ChooseFile(Form dialog, string path)
         {
-            dialog.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+            ComboBox fileName = dialog.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+            string offered = fileName.Text;
+            fileName.Text = path;
             dialog.Controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+            return offered;
         }
 
         #endregion
