@@ -38,9 +38,9 @@ namespace P7SViewer
             // 
             // textBoxUser
             // 
-            this.textBoxUser.Location = new System.Drawing.Point(110, 12);
+            this.textBoxUser.Location = new System.Drawing.Point(120, 12);
             this.textBoxUser.Name = "textBoxUser";
-            this.textBoxUser.Size = new System.Drawing.Size(200, 20);
+            this.textBoxUser.Size = new System.Drawing.Size(190, 20);
             this.textBoxUser.TabIndex = 0;
             // 
             // labelCode
@@ -52,9 +52,9 @@ namespace P7SViewer
             // 
             // textBoxCode
             // 
-            this.textBoxCode.Location = new System.Drawing.Point(110, 38);
+            this.textBoxCode.Location = new System.Drawing.Point(120, 38);
             this.textBoxCode.Name = "textBoxCode";
-            this.textBoxCode.Size = new System.Drawing.Size(200, 20);
+            this.textBoxCode.Size = new System.Drawing.Size(190, 20);
             this.textBoxCode.TabIndex = 1;
             // 
             // labelResult
