@@ -7,7 +7,7 @@ namespace P7SSigner
     /// </summary>
     static class Txt
     {
-        //Default configuration file, where the viewer keeps its own.
+        //Default configuration file, named as the viewer names its own.
         public static string defaultConfigurationFile = Application.UserAppDataPath + @"\config.xml";
 
         //Same value as the viewer's Registration.encryptionPassword: both parts read one registration.
