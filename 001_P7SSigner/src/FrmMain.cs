@@ -198,8 +198,8 @@ namespace P7SSigner
                 }
 
                 SaveSettings();
-                ShowCertificateInfo();
                 PKCS7Sign P7S = Helper.BuilSignatureObject();
+                labelCertificateInfo.Text = Helper.getCertificateInfo(P7S.DigitalSignatureCertificate, !_settings.UseCertificatesFromMicrosoftStore);
 
                 if (checkBoxSignFolder.Checked)
                 {
