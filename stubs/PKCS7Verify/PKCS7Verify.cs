@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
@@ -30,11 +31,7 @@ namespace PKCS7
             CmsSignedData data = Decode(path);
             foreach (SignerInformation signer in data.GetSignerInfos().GetSigners())
             {
-                Org.BouncyCastle.X509.X509Certificate certificate = null;
-                foreach (Org.BouncyCastle.X509.X509Certificate candidate in data.GetCertificates().EnumerateMatches(signer.SignerID))
-                {
-                    certificate = candidate;
-                }
+                Org.BouncyCastle.X509.X509Certificate certificate = data.GetCertificates().EnumerateMatches(signer.SignerID).FirstOrDefault();
                 if (certificate == null)
                 {
                     throw new Exception("The signer's certificate is not included in the file.");
@@ -151,9 +148,10 @@ namespace FileSignersP7S
             TimeStampTokenInfo info = token.TimeStampInfo;
             IsTimeStamped = true;
             SignatureTime = info.GenTime.ToUniversalTime();
-            foreach (Org.BouncyCastle.X509.X509Certificate candidate in token.GetCertificates().EnumerateMatches(token.SignerID))
+            Org.BouncyCastle.X509.X509Certificate certificate = token.GetCertificates().EnumerateMatches(token.SignerID).FirstOrDefault();
+            if (certificate != null)
             {
-                Certificate = new X509Certificate2(candidate.GetEncoded());
+                Certificate = new X509Certificate2(certificate.GetEncoded());
             }
             if (info.GenTimeAccuracy != null)
             {
