@@ -106,11 +106,8 @@ namespace Security.Tests
         {
             X509Certificate2 valid = new X509Certificate2(Support.SecondSigner + ".pfx", Support.Password);
             X509Certificate2 expired = new X509Certificate2(Support.ExpiredSigner + ".pfx", Support.Password);
-            foreach (string pfx in new[] { Support.SecondSigner, Support.ExpiredSigner })
-            {
-                Support.Run("certmgr", "-add -c -p " + Support.Password + " My " + pfx + ".pfx");
-                Support.Run("certmgr", "-importKey -c -p " + Support.Password + " My " + pfx + ".pfx");
-            }
+            Support.AddToStore(Support.SecondSigner);
+            Support.AddToStore(Support.ExpiredSigner);
             try
             {
                 string document = Support.NewFile(".txt", "store");

@@ -48,8 +48,7 @@ namespace Security.Tests
         public void CommandLineSignsWithStoreCertificateFoundByThumbprint()
         {
             X509Certificate2 certificate = new X509Certificate2(Support.SecondSigner + ".pfx", Support.Password);
-            Support.Run("certmgr", "-add -c -p " + Support.Password + " My " + Support.SecondSigner + ".pfx");
-            Support.Run("certmgr", "-importKey -c -p " + Support.Password + " My " + Support.SecondSigner + ".pfx");
+            Support.AddToStore(Support.SecondSigner);
             try
             {
                 // The thumbprint as Windows' certificate dialog shows it: lower case, spaced.

@@ -62,6 +62,15 @@ namespace Security.Tests
             return path;
         }
 
+        /// <summary>
+        /// Puts a certificate with its key in Mono's Current User store.
+        /// </summary>
+        public static void AddToStore(string certificate)
+        {
+            Run("certmgr", "-add -c -p " + Password + " My " + certificate + ".pfx");
+            Run("certmgr", "-importKey -c -p " + Password + " My " + certificate + ".pfx");
+        }
+
         public static string Run(string program, string arguments, Dictionary<string, string> environment = null)
         {
             ProcessStartInfo start = new ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
