@@ -12,6 +12,8 @@ namespace P7SViewer
         /******************************* DECLARATIONS ***************************************/
         private string _CONFIGURATION_FILE_ = Application.UserAppDataPath + @"\config.xml";
         private PKCS7Verify pv;
+        //Document types that the shell runs as programs or scripts instead of opening them.
+        private static readonly string[] _EXECUTABLE_EXTENSIONS_ = { ".exe", ".com", ".bat", ".cmd", ".scr", ".pif", ".cpl", ".msi", ".msp", ".msc", ".hta", ".js", ".jse", ".vbs", ".vbe", ".wsf", ".wsh", ".ps1", ".jar", ".lnk", ".reg" };
         /************************************************************************************/
 
         #region registration
@@ -153,7 +155,7 @@ namespace P7SViewer
         {
             try
             {
-                AboutBox newAbout = new AboutBox();
+                using AboutBox newAbout = new AboutBox();
                 newAbout.ShowDialog();
             }
             catch (Exception ex)
@@ -225,6 +227,7 @@ namespace P7SViewer
             catch (Exception ex)
             {
                 ButtonsEnableButtons(false);
+                buttonTimeStampInformation.Enabled = false;
                 MessageBox.Show("Digital signature verification error: " + ex.Message, StringEN.MessageBoxError, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
@@ -243,7 +246,7 @@ namespace P7SViewer
         {
             try
             {
-                OpenFileDialog theDialog = new OpenFileDialog();
+                using OpenFileDialog theDialog = new OpenFileDialog();
                 theDialog.RestoreDirectory = true;
                 theDialog.Multiselect = false;
                 theDialog.Filter = StringEN.openP7SSignedFileFilter;
@@ -307,13 +310,13 @@ namespace P7SViewer
                         {
                             item = listViewSignedFileProperties.Items.Add("Signature time (computer time)");
                             item.ImageIndex = 25;
-                            item.SubItems.Add(signer.SignatureTime.Add(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now)).ToString());
+                            item.SubItems.Add(signer.SignatureTime.ToLocalTime().ToString());
                         }
                         else
                         {
                             item = listViewSignedFileProperties.Items.Add("Signature time (from timestamp)");
                             item.ImageIndex = 25;
-                            item.SubItems.Add(signer.Timestamping.SignatureTime.Add(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now)).ToString());
+                            item.SubItems.Add(signer.Timestamping.SignatureTime.ToLocalTime().ToString());
                         }
                     }
                     else
@@ -478,6 +481,12 @@ namespace P7SViewer
                     theFileName = StringEN.SignerStatusInformationUnknown;
                 }
 
+                if (Array.IndexOf(_EXECUTABLE_EXTENSIONS_, Path.GetExtension(theFileName.TrimEnd('.', ' ')).ToLowerInvariant()) >= 0
+                    && MessageBox.Show(string.Format(StringEN.openExecutableUnsignedFileWarning, theFileName), StringEN.MessageBoxWarning, MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
+                {
+                    return;
+                }
+
                 string outputFileName = Path.GetTempPath() + theFileName;
                 File.WriteAllBytes(outputFileName, pv.GetUnsignedDocument(inputBox.Text));
                 System.Diagnostics.Process.Start(outputFileName);
@@ -532,7 +541,7 @@ namespace P7SViewer
         {
             try
             {
-                SaveFileDialog theDialog = new SaveFileDialog();
+                using SaveFileDialog theDialog = new SaveFileDialog();
 
                 try
                 {
@@ -597,7 +606,7 @@ namespace P7SViewer
 
         private void buttonTimeStampInformation_Click(object sender, EventArgs e)
         {
-            TimeStamp theTimestamp = new TimeStamp(pv.Signatures[comboBoxSigners.SelectedIndex].Timestamping);
+            using TimeStamp theTimestamp = new TimeStamp(pv.Signatures[comboBoxSigners.SelectedIndex].Timestamping);
             theTimestamp.ShowDialog();
         }
 
@@ -616,7 +625,7 @@ namespace P7SViewer
         {
             try
             {
-                FrmRegistration newRegistration = new FrmRegistration();
+                using FrmRegistration newRegistration = new FrmRegistration();
                 newRegistration.ShowDialog();
                 checkRegistration();
             }

@@ -210,7 +210,7 @@ namespace P7SViewer
             try
             {
                 lvi = listViewSignedFileProperties.Items.Add("Time Stamp Time");
-                lvi.SubItems.Add(tsi.SignatureTime.Add(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now)).ToString());
+                lvi.SubItems.Add(tsi.SignatureTime.ToLocalTime().ToString());
                 lvi.ImageIndex = 25;
             }
             catch { }

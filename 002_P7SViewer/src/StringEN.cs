@@ -28,5 +28,6 @@ namespace P7SViewer
         public const string saveP7SUnsignedFileFilterAll = "All files (*.*)|*.*";
         public const string saveP7SUnsignedFileFilterFileType = "File type ";
         public const string saveP7SUnsignedFileTitle = "Save unsigned file";
+        public const string openExecutableUnsignedFileWarning = "The signed document \"{0}\" is a program or script: opening it runs it. Run it only if you trust its signer. Open it anyway?";
     }
 }

@@ -130,9 +130,9 @@ namespace Security.Tests
         /// <summary>
         /// Signs a new document through the signer's Helper, as the command line does.
         /// </summary>
-        public static string SignedFile(string content = "signed document", Action<Settings> change = null)
+        public static string SignedFile(string content = "signed document", Action<Settings> change = null, string extension = ".txt")
         {
-            string document = NewFile(".txt", content);
+            string document = NewFile(extension, content);
             string signed = document + ".p7s";
             File.WriteAllBytes(signed, Helper.BuildSignatureObject(Configuration(change)).SignFile(document));
             return signed;

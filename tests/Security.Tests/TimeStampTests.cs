@@ -74,6 +74,11 @@ namespace Security.Tests
                     Assert.Matches(@"Time Stamp Time = \d", shown[0]);
                     Assert.Matches(@"Serial Number = [0-9a-f]+ ", shown[0]);
                     Assert.Contains("CN=Time Stamp Server", shown[1]);
+
+                    string unsigned = Support.NewFile(".p7s", "not signed");
+                    Support.Answer(() => Support.Field<Button>(form, "buttonSelectSource").PerformClick(),
+                        dialog => { if (dialog.Text == StringEN.openP7SUnsignedFileTitle) Support.ChooseFile(dialog, unsigned); else dialog.Close(); });
+                    Assert.False(Support.Field<Button>(form, "buttonTimeStampInformation").Enabled);
                 }
             }
             finally

@@ -145,6 +145,16 @@ namespace Security.Tests
                 Support.Answer(() => Get<Button>(form, "buttonOpenUnsignedFile").PerformClick());
                 Assert.Equal("original bytes", File.ReadAllText(Path.GetTempPath() + documentName));
             }
+
+            string signedProgram = Support.SignedFile("not opened", extension: ".EXE");
+            string program = Path.GetFileNameWithoutExtension(signedProgram);
+            using (FormP7SViewer form = new FormP7SViewer(signedProgram))
+            {
+                var shown = Support.Answer(() => Get<Button>(form, "buttonOpenUnsignedFile").PerformClick());
+
+                Assert.Contains(string.Format(StringEN.openExecutableUnsignedFileWarning, program), shown.Single());
+                Assert.False(File.Exists(Path.GetTempPath() + program));
+            }
         }
 
         [Fact]
