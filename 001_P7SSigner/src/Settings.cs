@@ -280,8 +280,18 @@ namespace P7SSigner
         {
             try
             {
-                PasswordDeriveBytes pdb = new PasswordDeriveBytes(Txt.encryptionPassword, new byte[] { 0x00, 0x00 });
                 byte[] cipherBytes = Convert.FromBase64String(cipherText);
+
+                try
+                {
+                    return System.Text.Encoding.Unicode.GetString(ProtectedData.Unprotect(cipherBytes, null, DataProtectionScope.CurrentUser));
+                }
+                catch (CryptographicException)
+                {
+                    //A value saved before secrets were protected for the user: read it with the former key.
+                }
+
+                PasswordDeriveBytes pdb = new PasswordDeriveBytes(Txt.encryptionPassword, new byte[] { 0x00, 0x00 });
                 MemoryStream ms = new MemoryStream();
                 Rijndael alg = Rijndael.Create();
                 alg.Key = pdb.GetBytes(32);
@@ -298,7 +308,7 @@ namespace P7SSigner
         }
 
         /// <summary>
-        /// Encrypts the specified clear text.
+        /// Encrypts the specified clear text for the current user.
         /// </summary>
         /// <param name="clearText">The clear text.</param>
         /// <returns></returns>
@@ -311,16 +321,8 @@ namespace P7SSigner
                     return string.Empty;
                 }
 
-                PasswordDeriveBytes pdb = new PasswordDeriveBytes(Txt.encryptionPassword, new byte[] { 0x00, 0x00 });
                 byte[] clearBytes = System.Text.Encoding.Unicode.GetBytes(clearText);
-                MemoryStream ms = new MemoryStream();
-                Rijndael alg = Rijndael.Create();
-                alg.Key = pdb.GetBytes(32);
-                alg.IV = pdb.GetBytes(16);
-                CryptoStream cs = new CryptoStream(ms, alg.CreateEncryptor(), CryptoStreamMode.Write);
-                cs.Write(clearBytes, 0, clearBytes.Length);
-                cs.Close();
-                return Convert.ToBase64String(ms.ToArray());
+                return Convert.ToBase64String(ProtectedData.Protect(clearBytes, null, DataProtectionScope.CurrentUser));
             }
             catch
             {

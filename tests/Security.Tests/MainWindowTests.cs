@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
@@ -60,6 +61,8 @@ namespace Security.Tests
                 XmlDocument saved = new XmlDocument();
                 saved.LoadXml(File.ReadAllText(Txt.defaultConfigurationFile));
                 Assert.NotEqual(Support.Password, saved.DocumentElement["PFXDigitalCertificatePassword"].InnerText);
+                Assert.Equal(Support.Password, System.Text.Encoding.Unicode.GetString(ProtectedData.Unprotect(
+                    Convert.FromBase64String(saved.DocumentElement["PFXDigitalCertificatePassword"].InnerText), null, DataProtectionScope.CurrentUser)));
                 Assert.DoesNotContain("tsa secret", saved.OuterXml);
 
                 string document = Support.NewFile(".txt", "from the window");

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
+using System.Xml;
 using P7SSigner;
 using Xunit;
 
@@ -72,6 +73,21 @@ namespace Security.Tests
             {
                 Support.Run("certmgr", "-del -c My " + certificate.Thumbprint);
             }
+        }
+
+        [Fact]
+        public void CommandLineReadsAPasswordSavedBeforeItWasProtectedForTheUser()
+        {
+            string input = Support.NewFile(".txt", "x");
+            string output = Support.NewFile(".p7s");
+            string configuration = Support.Configuration();
+            XmlDocument xml = new XmlDocument();
+            xml.Load(configuration);
+            // The test password as the signer saved it under its former, built-in key.
+            xml.DocumentElement["PFXDigitalCertificatePassword"].InnerText = "nHdBNfZ/ymYClgrJ6qNTTg==";
+            xml.Save(configuration);
+
+            Assert.Contains("The file was digitally signed succesfully.", Support.RunSigner(input, output, configuration));
         }
 
         [Fact]
